@@ -223,6 +223,21 @@ namespace DrareBex
 			// aapt resource value: 0x7f020022
 			public const int splash_screen = 2130837538;
 			
+			// aapt resource value: 0x7f020023
+			public const int icon_device = 2130837539;
+			
+			// aapt resource value: 0x7f020024
+			public const int icon_arrow = 2130837540;
+			
+			// aapt resource value: 0x7f020025
+			public const int icon_router = 2130837541;
+			
+			// aapt resource value: 0x7f020026
+			public const int icon_operator = 2130837542;
+			
+			// aapt resource value: 0x7f020027
+			public const int icon_web = 2130837543;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -42,10 +42,10 @@ namespace DrareBex.DrabeVexNetwork
         public const double RTT_LEVEL_SLOW = 800;
 
         /// <summary>
-        /// The WEB leg and the gateway trace both target GOOGLE_DNS_1; GOOGLE_DNS_2 is not used in
-        /// this class.
+        /// The WEB leg and the gateway trace both target GOOGLE_DNS_1, which the setting
+        /// DRAREBEX_WEB_HOST replaces; GOOGLE_DNS_2 is not used in this class.
         /// </summary>
-        public const string GOOGLE_DNS_1 = "8.8.8.8";
+        public static readonly string GOOGLE_DNS_1 = System.Environment.GetEnvironmentVariable("DRAREBEX_WEB_HOST") ?? "8.8.8.8";
         public const string GOOGLE_DNS_2 = "8.8.4.4";
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace DrareBex.DrabeVexNetwork
                         if (line.ToLower().Contains(strKeyHostRouteTerminator))
                         {
                             int indexTerminator = line.ToLower().IndexOf(strKeyHostRouteTerminator) + strKeyHostRouteTerminator.Length;
-                            int indexTerminator2 = line.ToLower().IndexOf(strKeyHostRouteTerminator2);
+                            int indexTerminator2 = line.IndexOfAny((strKeyHostRouteTerminator2 + " ").ToCharArray(), indexTerminator);
                             drabevexPingReply.FromHost = line.Substring(indexTerminator, indexTerminator2 - indexTerminator);
                         }
 

@@ -1,0 +1,132 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Android.App;
+using Android.Net;
+using DrareBex.DrabeVexNetwork;
+using Xunit;
+
+namespace DrareBex.Tests
+{
+    /// <summary>Brings the stand-in network (stubs/network.sh) up for the collection and down after it.</summary>
+    public class StandInNetwork : IDisposable
+    {
+        public const string Router = "10.213.1.1", Operator = "10.213.2.2", Web = "10.213.3.2";
+        readonly string _script;
+
+        public StandInNetwork()
+        {
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(folder, "stubs", "network.sh")))
+                folder = Path.GetDirectoryName(folder);
+            _script = Path.Combine(folder, "stubs", "network.sh");
+            string settings = Run("up");
+            Assert.Contains("ANDROID_GATEWAY=" + Router + " DRAREBEX_WEB_HOST=" + Web, settings);
+            // No test may send to the app's default web host.
+            Assert.Equal(Web, DrabeVexStatus.GOOGLE_DNS_1);
+            Environment.SetEnvironmentVariable("ANDROID_GATEWAY", Router);
+        }
+
+        string Run(string command)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("bash", _script + " " + command) { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+                return output;
+            }
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("ANDROID_GATEWAY", null);
+            StandInDevice.Network = "NONE";
+            Run("down");
+        }
+    }
+
+    [CollectionDefinition("network")]
+    public class NetworkCollection : ICollectionFixture<StandInNetwork> { }
+
+    [Collection("network")]
+    public class NetworkTests
+    {
+        static string Field(string screen, int row, int column)
+        {
+            // Rows of three TextViews: labels (0), ratings (1), averages (2).
+            return Regex.Matches(screen, "^ +TextView \"([^\"]*)\"", RegexOptions.Multiline).Cast<Match>()
+                .Skip(1 + 3 * row + column).First().Groups[1].Value;
+        }
+
+        [Fact]
+        public void SystemPingReadsTheReplyAndTheTtlExceededLines()
+        {
+            DrabeVexPingReply reply = new DrabeVexSystemPing().Ping(2, StandInNetwork.Web, 0, false);
+            Assert.Equal(StandInNetwork.Web, reply.FromHost);
+            Assert.InRange(reply.Rtt, 100, 2000);
+            DrabeVexPingReply hop = new DrabeVexSystemPing().Ping(1, StandInNetwork.Web, 2, false);
+            Assert.Equal(StandInNetwork.Operator, hop.FromHost);
+            Assert.Equal(-1, hop.Rtt);
+        }
+
+        [Fact]
+        public void GatewayDiscoveryFindsTheOperator()
+        {
+            App.Launch("WIFI");
+            DrabeVexStatus status = new DrabeVexStatus(0);
+            status.GetLinkIpAddress();
+            Assert.Equal(StandInNetwork.Operator, status.WanGatewayIpAddress);
+        }
+
+        [Fact]
+        public void CollectorYieldsRepliesForTheThreeLegs()
+        {
+            App.Launch("WIFI");
+            DrabeVexStatus status = new DrabeVexStatus(0);
+            status.GetLinkIpAddress();
+            RespTimeCollector collector = new RespTimeCollector(status);
+            collector.StartCollect();
+            Thread.Sleep(2000);
+            var replies = collector.ReadCollect().ToList();
+            collector.StopCollect();
+            foreach (int leg in new[] { 0, 1, 2 })
+                Assert.Contains(replies, r => r.DestType == leg && r.Rtt > 0);
+            Assert.True(replies.Last().IsLast);
+        }
+
+        [Fact]
+        public void ConnectivityChangesRestartTheSessionAndTheScreenShowsRatings()
+        {
+            ActivityThread host = App.Launch("WIFI");
+            string[] ratings = { "Very fast", "Fast", "Medium", "Slow", "Very slow", "No response" };
+            App.WaitFor(() => Enumerable.Range(0, 3).All(leg => ratings.Contains(Field(host.Screen(), 1, leg))));
+            string screen = host.Screen();
+            Assert.Contains("DrabeVexTextView \"WiFi\"", screen);
+            Assert.Matches("^\\d+ ms$", Field(screen, 2, 2));
+
+            host.Command("mobile");
+            App.WaitFor(() => host.Screen().Contains("DrabeVexTextView \"Station\""));
+            App.WaitFor(() => Field(host.Screen(), 1, 0) == "" && Field(host.Screen(), 1, 2) != "");
+
+            host.Command("none");
+            App.WaitFor(() => Enumerable.Range(0, 3).All(leg => Field(host.Screen(), 1, leg) == "" && Field(host.Screen(), 2, leg) == ""));
+        }
+
+        [Fact]
+        public void BackAndFrontKeepOneReceiverThatStillGetsChanges()
+        {
+            ActivityThread host = App.Launch("NONE");
+            Assert.Equal(1, host.ReceiverCount);
+            host.Command("back");
+            App.WaitFor(() => host.ReceiverCount == 0);
+            host.Command("front");
+            App.WaitFor(() => host.ReceiverCount == 1);
+            host.Command("mobile");
+            App.WaitFor(() => host.Screen().Contains("DrabeVexTextView \"Station\""));
+        }
+    }
+}
