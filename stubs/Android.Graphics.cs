@@ -52,7 +52,7 @@ namespace Android.Graphics
 
     public class PorterDuff
     {
-        public enum Mode { Clear, Src, SrcOver }
+        public enum Mode { Clear }
     }
 
     public class Rect
@@ -74,7 +74,7 @@ namespace Android.Graphics
 
     public class Paint
     {
-        public enum Style { Fill, Stroke, FillAndStroke }
+        public enum Style { Fill, Stroke }
 
         public bool AntiAlias;
         public float TextSize = 12;
@@ -148,10 +148,11 @@ namespace Android.Graphics
                 _g.DrawImage(bitmap.Image, left, top);
         }
 
+        /// <summary>Clear, the one mode that the app uses, erases to transparent whatever the colour.</summary>
         public void DrawColor(Color color, PorterDuff.Mode mode)
         {
             if (_g != null)
-                _g.Clear(mode == PorterDuff.Mode.Clear ? D.Color.Transparent : color.ToDrawing());
+                _g.Clear(D.Color.Transparent);
         }
 
         public void DrawRect(float left, float top, float right, float bottom, Paint paint)

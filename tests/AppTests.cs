@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Threading;
 using Android.App;
 using Android.Graphics;
-using Android.Net;
 using DrareBex;
 using DrareBex.DrabeVexData;
 using DrareBex.DrabeVexNetwork;
@@ -238,19 +237,6 @@ namespace DrareBex.Tests
             {
                 CultureInfo.DefaultThreadCurrentCulture = null;
             }
-        }
-
-        [Fact]
-        public void StatusReadsTheDeviceNetwork()
-        {
-            App.Launch("NONE");
-            DrabeVexStatus status = new DrabeVexStatus(0);
-            Assert.False(status.IsWiFiConnected() || status.IsMobileConnected());
-            StandInDevice.Network = "WIFI";
-            Assert.True(status.IsWiFiConnected() && !status.IsMobileConnected());
-            StandInDevice.Network = "MOBILE";
-            Assert.True(status.IsMobileConnected() && !status.IsWiFiConnected());
-            StandInDevice.Network = "NONE";
         }
     }
 }

@@ -43,8 +43,10 @@ namespace DrareBex.Tests
 
         public void Dispose()
         {
-            Environment.SetEnvironmentVariable("ANDROID_GATEWAY", null);
+            // The sessions that the tests left running stop pinging before the network goes.
             StandInDevice.Network = "NONE";
+            Thread.Sleep(1000);
+            Environment.SetEnvironmentVariable("ANDROID_GATEWAY", null);
             Run("down");
         }
     }
@@ -60,6 +62,19 @@ namespace DrareBex.Tests
             // Rows of three TextViews: labels (0), ratings (1), averages (2).
             return Regex.Matches(screen, "^ +TextView \"([^\"]*)\"", RegexOptions.Multiline).Cast<Match>()
                 .Skip(1 + 3 * row + column).First().Groups[1].Value;
+        }
+
+        [Fact]
+        public void StatusReadsTheDeviceNetwork()
+        {
+            App.Launch("NONE");
+            DrabeVexStatus status = new DrabeVexStatus(0);
+            Assert.False(status.IsWiFiConnected() || status.IsMobileConnected());
+            StandInDevice.Network = "WIFI";
+            Assert.True(status.IsWiFiConnected() && !status.IsMobileConnected());
+            StandInDevice.Network = "MOBILE";
+            Assert.True(status.IsMobileConnected() && !status.IsWiFiConnected());
+            StandInDevice.Network = "NONE";
         }
 
         [Fact]
