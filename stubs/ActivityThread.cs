@@ -49,7 +49,7 @@ namespace Android.App
         }
 
         /// <summary>Creates the application and the device from the settings, and starts the launcher activity.</summary>
-        public static ActivityThread Launch()
+        internal static ActivityThread Launch()
         {
             ActivityThread host = new ActivityThread();
             Application.Context = new Application { Host = host };
@@ -60,11 +60,11 @@ namespace Android.App
             return host;
         }
 
-        public Activity TopActivity { get { return Invoke(() => _activities.LastOrDefault()); } }
+        internal Activity TopActivity { get { return Invoke(() => _activities.LastOrDefault()); } }
 
-        public int ReceiverCount { get { return Invoke(() => _receivers.Count); } }
+        internal int ReceiverCount { get { return Invoke(() => _receivers.Count); } }
 
-        public void Command(string command)
+        internal void Command(string command)
         {
             switch (command)
             {
@@ -103,7 +103,7 @@ namespace Android.App
         void Post(Action action) { _queue.Add(action); }
 
         /// <summary>Runs on the UI thread and waits for the result.</summary>
-        public T Invoke<T>(Func<T> func)
+        T Invoke<T>(Func<T> func)
         {
             if (Thread.CurrentThread == _uiThread)
                 return func();
@@ -209,7 +209,7 @@ namespace Android.App
         /// The top activity's title, then each view of its content in tree order. Views that draw
         /// themselves are drawn into bitmaps, saved as PNG files in the folder named first.
         /// </summary>
-        public string Screen()
+        internal string Screen()
         {
             return Invoke(() =>
             {
@@ -219,12 +219,13 @@ namespace Android.App
                 StringBuilder text = new StringBuilder();
                 text.AppendLine("Images: " + folder);
                 text.AppendLine("Title: " + top.Title + (_inBackground ? " (in the background)" : ""));
-                Describe(top.Window.DecorView.FindViewById<View>(Android.Resource.Id.Content), 0, folder, text);
+                int images = 0;
+                Describe(top.Window.DecorView.FindViewById<View>(Android.Resource.Id.Content), 0, folder, text, ref images);
                 return text.ToString();
             });
         }
 
-        static void Describe(View view, int depth, string folder, StringBuilder text)
+        static void Describe(View view, int depth, string folder, StringBuilder text, ref int images)
         {
             text.Append(new string(' ', 2 * depth)).Append(view.GetType().Name);
             TextView textView = view as TextView;
@@ -240,7 +241,7 @@ namespace Android.App
             {
                 Bitmap bitmap = Bitmap.CreateBitmap(view.LayoutParameters.Width, view.LayoutParameters.Height, Bitmap.Config.Argb8888);
                 view.Draw(new Canvas(bitmap));
-                string file = System.IO.Path.Combine(folder, "view" + text.Length + "-" + view.GetType().Name + ".png");
+                string file = System.IO.Path.Combine(folder, "view" + ++images + "-" + view.GetType().Name + ".png");
                 bitmap.Image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
                 text.Append(" image=").Append(System.IO.Path.GetFileName(file));
             }
@@ -248,7 +249,7 @@ namespace Android.App
             ViewGroup group = view as ViewGroup;
             if (group != null)
                 foreach (View child in group.Children)
-                    Describe(child, depth + 1, folder, text);
+                    Describe(child, depth + 1, folder, text, ref images);
         }
     }
 }

@@ -8,7 +8,7 @@ using System.Net.Sockets;
 
 namespace Android.Net
 {
-    public static class StandInDevice
+    internal static class StandInDevice
     {
         public static string Network = "NONE";
         public static string Gateway;
