@@ -55,7 +55,7 @@ namespace Android.App
             Application.Context = new Application { Host = host };
             StandInDevice.ReadSettings();
             Type launcher = typeof(ActivityThread).Assembly.GetTypes()
-                .First(t => t.GetCustomAttribute<ActivityAttribute>() != null && t.GetCustomAttribute<ActivityAttribute>().MainLauncher);
+                .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             host.StartActivity(new Intent(Application.Context, launcher));
             return host;
         }
