@@ -77,10 +77,10 @@ namespace DrareBex
                 for (int i = 0; i < 40; i++)
                 {
                     var left = _startX;
-                    // Cell i is placed at (40 - i) * _height, so i = 0 sits at the bottom. For
-                    // example, a height of 400 gives cells 10 px high, with i = 0 spanning y = 400
-                    // to 411. The extra 1 px avoids gaps between cells.
-                    var top = (40 - i) * _height;
+                    // Cell i is placed at (39 - i) * _height, so i = 0 sits at the bottom. For
+                    // example, a height of 400 gives cells 10 px high, with i = 0 spanning y = 390
+                    // to 401. The extra 1 px avoids gaps between cells.
+                    var top = (39 - i) * _height;
                     var right = _startX + _width;
                     var bottom = top + _height + 1;
                     // Level is a double, so a fractional level fills up to the next whole cell.

@@ -5,7 +5,9 @@
 # the web host (drb-web, WEB leg). In each, the kernel's echo answers are off and the echo host
 # (echo/EchoHost.cs, under Mono) answers after its delay in ms: DRAREBEX_ROUTER_DELAY (5),
 # DRAREBEX_OPERATOR_DELAY (40), DRAREBEX_WEB_DELAY (150). The kernels still answer TTL-limited
-# pings with "Time to live exceeded". /system/bin/ping is made a link to this machine's ping.
+# pings with "Time to live exceeded". /system/bin/ping is made a link to this machine's ping. As on
+# Android, apps may open ICMP echo sockets: net.ipv4.ping_group_range is set to every group, and
+# down puts back the value that up found.
 #   stubs/network.sh up     prints the settings to export: eval "$(stubs/network.sh up)"
 #   stubs/network.sh down   removes all that up made
 set -eu
@@ -20,6 +22,9 @@ down() {
         ip netns del "drb-$ns" 2>/dev/null || true
     done
     ip link del drb-phone 2>/dev/null || true
+    if [ -f "$run/ping_group_range" ]; then
+        sysctl -qw net.ipv4.ping_group_range="$(cat "$run/ping_group_range")"
+    fi
     if [ -f "$run/made-ping" ]; then
         rm -f /system/bin/ping
         rmdir /system/bin /system 2>/dev/null || true
@@ -30,6 +35,8 @@ down() {
 up() {
     down
     mkdir -p "$run"
+    sysctl -n net.ipv4.ping_group_range > "$run/ping_group_range"
+    sysctl -qw net.ipv4.ping_group_range="0 2147483647"
     mcs -nologo -out:"$run/EchoHost.exe" "$here/echo/EchoHost.cs" >&2
     for ns in router operator web; do
         ip netns add "drb-$ns"

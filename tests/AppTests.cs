@@ -170,6 +170,27 @@ namespace DrareBex.Tests
             segment.Update(false, 999);
             Assert.Equal(10, segment.Level, 6);
         }
+
+        [Fact]
+        public void LevelBarFillsFromItsBottomRowToItsTopRow()
+        {
+            App.Launch("NONE");
+            DrabeVexSegmentRealTime segment = new DrabeVexSegmentRealTime(0);
+            RttLevelView view = new RttLevelView(Application.Context, new DrabeVexStatus(0), 0, segment)
+            {
+                LayoutParameters = new Android.Views.ViewGroup.LayoutParams(100, 400)
+            };
+            Func<int, bool> rowIsColoured = y =>
+            {
+                Bitmap bitmap = Bitmap.CreateBitmap(100, 400, Bitmap.Config.Argb8888);
+                view.Draw(new Canvas(bitmap));
+                return bitmap.Image.GetPixel(50, y).ToArgb() == segment.CurrentBackgrndColor.ToArgb();
+            };
+            segment.Update(false, 8000);  // a level just under one cell
+            Assert.True(rowIsColoured(399) && !rowIsColoured(0));
+            segment.Update(true, 0);
+            Assert.True(rowIsColoured(0));
+        }
     }
 
     public class RttTests

@@ -108,8 +108,14 @@ namespace DrareBex.Tests
             Thread.Sleep(2000);
             var replies = collector.ReadCollect().ToList();
             collector.StopCollect();
+            int[] delays = { 5, 40, 150 };  // network.sh's defaults, in ms
             foreach (int leg in new[] { 0, 1, 2 })
-                Assert.Contains(replies, r => r.DestType == leg && r.Rtt > 0);
+            {
+                var legReplies = replies.Where(r => r.DestType == leg).ToList();
+                var good = legReplies.Where(r => r.Rtt != -1).ToList();
+                Assert.True(good.Count * 2 > legReplies.Count, "most replies of leg " + leg + " are good");
+                Assert.All(good, r => Assert.InRange(r.Rtt, delays[leg], 999));
+            }
             Assert.True(replies.Last().IsLast);
         }
 
@@ -117,8 +123,9 @@ namespace DrareBex.Tests
         public void ConnectivityChangesRestartTheSessionAndTheScreenShowsRatings()
         {
             ActivityThread host = App.Launch("WIFI");
-            string[] ratings = { "Very fast", "Fast", "Medium", "Slow", "Very slow", "No response" };
-            App.WaitFor(() => Enumerable.Range(0, 3).All(leg => ratings.Contains(Field(host.Screen(), 1, leg))));
+            // The default delays of 5, 40 and 150 ms rate as:
+            string[] ratings = { "Very fast", "Fast", "Medium" };
+            App.WaitFor(() => Enumerable.Range(0, 3).All(leg => Field(host.Screen(), 1, leg) == ratings[leg]));
             string screen = host.Screen();
             Assert.Contains("DrabeVexTextView \"WiFi\"", screen);
             Assert.Matches("^\\d+ ms$", Field(screen, 2, 2));

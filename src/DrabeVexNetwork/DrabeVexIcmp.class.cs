@@ -11,8 +11,8 @@ using Android.Widget;
 namespace DrareBex.DrabeVexNetwork
 {
     /// <summary>
-    /// Sends ICMP echo requests to one IPv4 address over a raw socket and times each round trip
-    /// with a stopwatch.
+    /// Sends ICMP echo requests to one IPv4 address over an ICMP echo socket and times each round
+    /// trip with a stopwatch.
     /// </summary>
     public class DrabeVexIcmp
 	{
@@ -26,9 +26,9 @@ namespace DrareBex.DrabeVexNetwork
         {
             try
             {
-				// A raw ICMP socket receives every ICMP packet reaching the host, so a reply read
-				// here is not matched to this request by identifier or sequence.
-				_icmpSocket = new Socket (AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
+				// An ICMP echo socket receives only the replies to its own requests, without the
+				// IP header.
+				_icmpSocket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Icmp);
 				_icmpSocket.DontFragment = true;
 				_icmpSocket.SendTimeout = 1000;
 				_icmpSocket.Blocking = true;
@@ -103,7 +103,7 @@ namespace DrareBex.DrabeVexNetwork
 					// The new socket keeps the Blocking default but loses DontFragment and
 					// SendTimeout from the constructor; ReceiveTimeout and Ttl are set again on
 					// the next call.
-					_icmpSocket = new Socket (AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
+					_icmpSocket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Icmp);
 				}
 				return drabevexPingReply;
             }
