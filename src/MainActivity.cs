@@ -236,6 +236,9 @@ namespace DrareBex
 					_mAdView.Destroy();
 				}
 
+				_timer.Dispose();
+				StopSession();
+
 				base.OnDestroy();
 			}
 			catch (Exception e)
@@ -638,9 +641,11 @@ namespace DrareBex
 				// The old list is cleared, then the field is replaced by whatever ReadCollect
 				// returns, so _listReply only ever holds the latest read.
 				_listReply.Clear();
-				if (_respTimeCollector != null)
+				// The UI thread may drop the collector meanwhile, so the field is read once.
+				RespTimeCollector respTimeCollector = _respTimeCollector;
+				if (respTimeCollector != null)
 				{
-					_listReply = _respTimeCollector.ReadCollect();
+					_listReply = respTimeCollector.ReadCollect();
 
 					// The per-segment lists are rebuilt only when new replies arrive. On an empty
 					// read the previous replies stay and are averaged again on the next tick.

@@ -18,9 +18,8 @@ namespace DrareBex
         {
             try
             {
-                // This throws NullReferenceException when nobody has subscribed. The catch logs it
-                // and rethrows.
-                ConnectionStatusChanged(Application.Context, EventArgs.Empty);
+                // Nothing is raised when nobody has subscribed.
+                ConnectionStatusChanged?.Invoke(Application.Context, EventArgs.Empty);
             }
             catch (Exception e)
             {

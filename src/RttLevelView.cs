@@ -59,9 +59,8 @@ namespace DrareBex
                 _myWidth = LayoutParameters.Width - 10;
                 _myHeight = LayoutParameters.Height;
 
-                // The bitmap is created only once. If the layout size changes later, the old
-                // bitmap size is kept.
-                if (_bufferedCanvas == null)
+                // The bitmap is created again whenever the layout size changes.
+                if (_bufferedCanvas == null || _bufferedBitmap.Width != _myWidth || _bufferedBitmap.Height != _myHeight)
                 {
                     _bufferedBitmap = Bitmap.CreateBitmap(_myWidth, _myHeight, Bitmap.Config.Argb8888);
                     _bufferedCanvas = new Canvas(_bufferedBitmap);

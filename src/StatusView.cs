@@ -68,7 +68,7 @@ namespace DrareBex
                 _myWidth = LayoutParameters.Width - 10;
                 _myHeight = LayoutParameters.Height;
 
-                if (_bufferedCanvas == null)
+                if (_bufferedCanvas == null || _bufferedBitmap.Width != _myWidth || _bufferedBitmap.Height != _myHeight)
                 {
                     _bufferedBitmap = Bitmap.CreateBitmap(_myWidth, _myHeight, Bitmap.Config.Argb8888);
                     _bufferedCanvas = new Canvas(_bufferedBitmap);

@@ -114,6 +114,9 @@ namespace Android.Graphics
 
         Bitmap(D.Bitmap image) { Image = image; }
 
+        public int Width { get { return Image.Width; } }
+        public int Height { get { return Image.Height; } }
+
         public static Bitmap CreateBitmap(int width, int height, Config config)
         {
             return new Bitmap(new D.Bitmap(width, height, D.Imaging.PixelFormat.Format32bppArgb));

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
@@ -64,6 +65,13 @@ namespace DrareBex.Tests
                 .Skip(1 + 3 * row + column).First().Groups[1].Value;
         }
 
+        static void WaitForItsThreadsToEnd(RespTimeCollector collector)
+        {
+            Thread[] threads = new[] { "_thread_Manager", "_thread_Lan", "_thread_Link", "_thread_Web" }
+                .Select(name => (Thread)typeof(RespTimeCollector).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(collector)).ToArray();
+            App.WaitFor(() => threads.All(thread => !thread.IsAlive), 5);
+        }
+
         [Fact]
         public void StatusReadsTheDeviceNetwork()
         {
@@ -89,6 +97,14 @@ namespace DrareBex.Tests
         }
 
         [Fact]
+        public void EchoSocketTimesASubMillisecondReply()
+        {
+            DrabeVexIcmp icmp = new DrabeVexIcmp(System.Net.IPAddress.Loopback);
+            for (int i = 0; i < 3; i++)
+                Assert.True(icmp.SendPing(0, 1000, 255).Rtt > 0, "this machine's reply is good");
+        }
+
+        [Fact]
         public void GatewayDiscoveryFindsTheOperator()
         {
             App.Launch("WIFI");
@@ -107,7 +123,16 @@ namespace DrareBex.Tests
             collector.StartCollect();
             Thread.Sleep(2000);
             var replies = collector.ReadCollect().ToList();
+            // Wi-Fi goes and the LAN leg idles, while the other two legs go on.
+            StandInDevice.Network = "MOBILE";
+            Thread.Sleep(1000);
+            collector.ReadCollect();
+            Thread.Sleep(2000);
+            var mobileReplies = collector.ReadCollect().ToList();
+            Assert.Contains(mobileReplies, r => r.DestType == 1);
+            Assert.Contains(mobileReplies, r => r.DestType == 2);
             collector.StopCollect();
+            WaitForItsThreadsToEnd(collector);
             int[] delays = { 5, 40, 150 };  // network.sh's defaults, in ms
             foreach (int leg in new[] { 0, 1, 2 })
             {
@@ -139,9 +164,27 @@ namespace DrareBex.Tests
         }
 
         [Fact]
+        public void DestroyStopsTheTimerAndTheSession()
+        {
+            ActivityThread host = App.Launch("WIFI");
+            App.WaitFor(() => Field(host.Screen(), 1, 2) == "Medium");
+            MainActivity activity = (MainActivity)host.TopActivity;
+            RespTimeCollector collector = (RespTimeCollector)typeof(MainActivity)
+                .GetField("_respTimeCollector", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(activity);
+            activity.RunOnUiThread(() => { activity.PerformPause(); activity.PerformStop(); activity.PerformDestroy(); });
+            WaitForItsThreadsToEnd(collector);
+            // A tick would now show every leg off.
+            StandInDevice.Network = "NONE";
+            Thread.Sleep(2500);
+            Assert.Equal("Medium", Field(host.Screen(), 1, 2));
+        }
+
+        [Fact]
         public void BackAndFrontKeepOneReceiverThatStillGetsChanges()
         {
             ActivityThread host = App.Launch("NONE");
+            // A receiver that no handler has joined takes a broadcast quietly.
+            new NetworkStatus().OnReceive(Application.Context, new Android.Content.Intent(ActivityThread.ConnectivityAction));
             Assert.Equal(1, host.ReceiverCount);
             host.Command("back");
             App.WaitFor(() => host.ReceiverCount == 0);

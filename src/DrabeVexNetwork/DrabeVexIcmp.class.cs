@@ -53,7 +53,7 @@ namespace DrareBex.DrabeVexNetwork
 
         /// <summary>
         /// Returns a reply whose Rtt is -1 on timeout, socket error, size mismatch or a zero
-        /// reading; otherwise Rtt is in whole milliseconds.
+        /// reading; otherwise Rtt is in milliseconds, fractions included.
         /// </summary>
         public DrabeVexPingReply SendPing(int dest_type, int timeout, short ttl)
         {
@@ -91,10 +91,10 @@ namespace DrareBex.DrabeVexNetwork
 				_sw.Stop();
 
 				// Stockage du temps de reponse
-				drabevexPingReply.Rtt = (double)_sw.ElapsedMilliseconds;
+				drabevexPingReply.Rtt = _sw.Elapsed.TotalMilliseconds;
 
-				// A reply of a different length is not our echo, and a 0 ms reading falls below
-				// the stopwatch resolution; both count as failures.
+				// A reply of a different length is not our echo, and a reading of no time at all
+				// is not a round trip; both count as failures.
 				if (length_recv != reqBytes.Length || drabevexPingReply.Rtt == 0)
 				{
 					drabevexPingReply.Rtt = -1;

@@ -106,9 +106,9 @@ namespace DrareBex.DrabeVexNetwork
                 value += data[pos];
                 chksum += value;
             }
-            // Folds the carry once; for the 40-byte messages built here the sum cannot carry a
-            // second time.
+            // Folds the carry twice, because the first fold can carry once more.
             chksum = (chksum >> 16) + (chksum & 0xffff);
+            chksum += (chksum >> 16);
             return (ushort)~chksum;
         }
 

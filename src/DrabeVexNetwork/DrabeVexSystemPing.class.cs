@@ -48,8 +48,8 @@ namespace DrareBex.DrabeVexNetwork
                     cmd.Add(remote_host);
 
                 InputStreamReader isr;
-                // Start and wait errors are ignored; if Exec failed, ipProcess is null or stale
-                // and the read below fails, or reads an old process when the object is reused.
+                // A start or wait error returns the failed reply, so no null or old process is
+                // read.
                 try
                 {
                      ipProcess = run.Exec(cmd.ToArray());
@@ -58,9 +58,9 @@ namespace DrareBex.DrabeVexNetwork
                     int result = ipProcess.WaitFor();
                 }
                 catch (System.IO.IOException)
-                {  }
+                { return drabevexPingReply; }
                 catch (System.Exception)
-                {}
+                { return drabevexPingReply; }
 
                 isr = new InputStreamReader(ipProcess.InputStream, "UTF-8");
 

@@ -60,6 +60,7 @@ namespace DrareBex.DrabeVexNetwork
         private Mutex _collectMutex = new Mutex();
 
 		private bool IsCollectStarted;
+		private bool IsCollectStopped;
 		private DrabeVexStatus _status;
 		private int _lanPingTimeout = _PING_TIMEOUT;
 		private int _linkPingTimeout = _PING_TIMEOUT;
@@ -167,8 +168,8 @@ namespace DrareBex.DrabeVexNetwork
 
                 int count = 0;
 
-                // Only abort or an exception ends this loop; StopCollect clears the flag, and the
-                // loop then sleeps in 1000 ms steps.
+                // Only abort or an exception ends this loop; StopCollect aborts it. While the flag
+                // is clear the loop sleeps in 1000 ms steps.
                 while (true)
                 {
                     if (IsCollectStarted)
@@ -228,11 +229,11 @@ namespace DrareBex.DrabeVexNetwork
             {
                 _syncWorker_Lan.Set();
 
-                while (true)
+                while (!IsCollectStopped)
                 {
 
                     // The connection is checked again on each pass; while Wi-Fi is down the worker
-                    // polls every 500 ms and does not answer the manager.
+                    // polls every 500 ms and answers the manager, so the other legs go on.
                     if (_status.IsWiFiConnected() == true)
                     {
 
@@ -244,6 +245,7 @@ namespace DrareBex.DrabeVexNetwork
                     else
                     {
 
+                        _syncWorker_Lan.Set();
                         Thread.Sleep(_THREAD_TEMPO);
                     }
                 }
@@ -271,7 +273,7 @@ namespace DrareBex.DrabeVexNetwork
             {
                 _syncWorker_Link.Set();
 
-                while (true)
+                while (!IsCollectStopped)
                 {
                     if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
                     {
@@ -283,6 +285,7 @@ namespace DrareBex.DrabeVexNetwork
                     else
                     {
 
+                        _syncWorker_Link.Set();
                         Thread.Sleep(_THREAD_TEMPO);
                     }
 
@@ -309,7 +312,7 @@ namespace DrareBex.DrabeVexNetwork
             try
             {
                 _syncWorker_Web.Set();
-                while (true)
+                while (!IsCollectStopped)
                 {
 
                     if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
@@ -324,6 +327,7 @@ namespace DrareBex.DrabeVexNetwork
                     else
                     {
 
+                        _syncWorker_Web.Set();
                         Thread.Sleep(_THREAD_TEMPO);
                     }
                 }
@@ -542,7 +546,8 @@ namespace DrareBex.DrabeVexNetwork
 
         /// <summary>
         /// Clears the flag first so the manager stops releasing workers, then drops buffered
-        /// replies. Waits at most 100 ms for each thread and does not abort any of them.
+        /// replies. Aborts the manager, then each worker, and waits at most 100 ms for each; a
+        /// worker whose abort ends inside a ping leaves its loop after that ping.
         /// </summary>
         public bool StopCollect()
 		{
@@ -550,20 +555,34 @@ namespace DrareBex.DrabeVexNetwork
 			{
 
 				IsCollectStarted = false;
+				IsCollectStopped = true;
 
 				_collectMutex.WaitOne();
 
 				List_PingReply_2.Clear();
 				List_PingReply_1.Clear();
 
-				if (_thread_Lan != null)
-					_thread_Lan.Join (100);
-				if (_thread_Link != null)
-					_thread_Link.Join (100);
-				if (_thread_Web != null)
-					_thread_Web.Join (100);
+				// The manager goes first, because each aborted worker disposes the handles it sets.
 				if (_thread_Manager != null)
+				{
+					_thread_Manager.Abort ();
 					_thread_Manager.Join (100);
+				}
+				if (_thread_Lan != null)
+				{
+					_thread_Lan.Abort ();
+					_thread_Lan.Join (100);
+				}
+				if (_thread_Link != null)
+				{
+					_thread_Link.Abort ();
+					_thread_Link.Join (100);
+				}
+				if (_thread_Web != null)
+				{
+					_thread_Web.Abort ();
+					_thread_Web.Join (100);
+				}
 
 				_collectMutex.ReleaseMutex ();
 
