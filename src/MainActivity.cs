@@ -45,7 +45,7 @@ namespace DrareBex
 		private StatusView[] _statusViews = new StatusView[3];
 		private Canvas[] _statusCanvas = new Canvas[3];
 
-		LinearLayout _ll2;
+		LinearLayout _llContent;
 		LinearLayout _llAd;
 
 		private RttLevelView[] _rttLevelViews = new RttLevelView[3];
@@ -87,12 +87,12 @@ namespace DrareBex
 
 				FrameLayout layoutRoot = Window.DecorView.FindViewById<FrameLayout>(Android.Resource.Id.Content);
 
-				_ll2 = new LinearLayout(this);
+				_llContent = new LinearLayout(this);
 				_llAd = new LinearLayout(this);
 
-				// _ll2 and _llAd are handed over before being filled. The Display* calls and
+				// _llContent and _llAd are handed over before being filled. The Display* calls and
 				// StartAdMob add their rows into them afterwards, in screen order.
-				DrabeVexCommonViews commonViews = new DrabeVexCommonViews(this, layoutRoot, _ll2, _llAd);
+				DrabeVexCommonViews commonViews = new DrabeVexCommonViews(this, layoutRoot, _llContent, _llAd);
 
 				DisplayTitle();
 
@@ -111,11 +111,11 @@ namespace DrareBex
 				_manualThreadEvent = new System.Threading.ManualResetEventSlim(false);
 
 				TimeSpan interval = new TimeSpan(0, 0, 0, 0, _REFRESH_PERIOD);
-				TimeSpan indefinitely = new TimeSpan(0, 0, 0, 0, _REFRESH_PERIOD);
+				TimeSpan period = new TimeSpan(0, 0, 0, 0, _REFRESH_PERIOD);
 				// The first callback comes one period after creation and then repeats every
 				// period. The callback runs on a thread-pool thread, so every view change in the
 				// Update* methods goes through RunOnUiThread.
-				_timer = new System.Threading.Timer(new System.Threading.TimerCallback(CollectProcTimer), null, interval, indefinitely);
+				_timer = new System.Threading.Timer(new System.Threading.TimerCallback(CollectProcTimer), null, interval, period);
 
 				// Init reply lists
 				for (int i = 0; i < 3; i++)
@@ -270,7 +270,7 @@ namespace DrareBex
 				};
 				tvTitle.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
 				tvTitle.SetTextColor(DrabeVexColors.RedText);
-				_ll2.AddView(tvTitle);
+				_llContent.AddView(tvTitle);
 			}
 			catch (Exception e)
 			{
@@ -399,7 +399,7 @@ namespace DrareBex
 					iconLayouts.AddView(_arrIcons[i]);
 				}
 
-				_ll2.AddView(iconLayouts);
+				_llContent.AddView(iconLayouts);
 			}
 			catch (Exception e)
 			{
@@ -444,7 +444,7 @@ namespace DrareBex
 					_statusViews[i].Draw(_statusCanvas[i]);
 					viewLayouts.AddView(_statusViews[i]);
 				}
-				_ll2.AddView(viewLayouts);
+				_llContent.AddView(viewLayouts);
 			}
 			catch (Exception e)
 			{
@@ -484,7 +484,7 @@ namespace DrareBex
 					_tvLabels[i].SetTextColor(DrabeVexColors.BlueText);
 					tvLayouts.AddView(_tvLabels[i]);
 				}
-				_ll2.AddView(tvLayouts);
+				_llContent.AddView(tvLayouts);
 			}
 			catch (Exception e)
 			{
@@ -523,7 +523,7 @@ namespace DrareBex
 					tvLayouts.AddView(_tvValues[i]);
 				}
 
-				_ll2.AddView(tvLayouts);
+				_llContent.AddView(tvLayouts);
 			}
 			catch (Exception e)
 			{
@@ -562,7 +562,7 @@ namespace DrareBex
 					tvLayouts.AddView(_tvAverages[i]);
 				}
 
-				_ll2.AddView(tvLayouts);
+				_llContent.AddView(tvLayouts);
 			}
 			catch (Exception e)
 			{
@@ -598,7 +598,7 @@ namespace DrareBex
 					_rttLevelViews[i].Draw(_rttLevelCanvas[i]);
 					levelLayouts.AddView(_rttLevelViews[i]);
 				}
-				_ll2.AddView(levelLayouts);
+				_llContent.AddView(levelLayouts);
 			}
 			catch (Exception e)
 			{

@@ -82,18 +82,18 @@ namespace DrareBex
                 // example, a width of 301 gives a centre of 150, not 150.5.
                 float xCenter = LayoutParameters.Width / 2;
                 float yCenter = LayoutParameters.Height / 2;
-                // This value is the face radius, a quarter of the view width. For example, a width
+                // The face radius is a quarter of the view width. For example, a width
                 // of 400 gives a radius of 100.
-                float width = LayoutParameters.Width / 4;
-                _bufferedCanvas.DrawCircle(xCenter, yCenter, width, _paint);
+                float radius = LayoutParameters.Width / 4;
+                _bufferedCanvas.DrawCircle(xCenter, yCenter, radius, _paint);
                 _paint.Color = Color.Black;
                 int x = 3;
                 int y = 8;
                 // The eyes sit radius/3 from the centre in each direction and have radius
                 // radius/8. For a radius of 100 that puts them about 33 px off centre with a
                 // radius of 12.5.
-                _bufferedCanvas.DrawCircle(xCenter - (width / x), yCenter - (width / x), width / y, _paint);
-                _bufferedCanvas.DrawCircle(xCenter + (width / x), yCenter - (width / x), width / y, _paint);
+                _bufferedCanvas.DrawCircle(xCenter - (radius / x), yCenter - (radius / x), radius / y, _paint);
+                _bufferedCanvas.DrawCircle(xCenter + (radius / x), yCenter - (radius / x), radius / y, _paint);
 
                 float startY;
                 startY = _segmentRT.StartY;
@@ -106,24 +106,24 @@ namespace DrareBex
                     // The arc's oval is one radius wide and half a radius tall, shifted down by
                     // StartY half-radii. StartY 0 with a 0 to 180 degree sweep is a smile; StartY
                     // 1 with 225 to 315 degrees is a frown.
-                    RectF Rect0 = new RectF(
-                        xCenter - (width / 2),
-                        yCenter + (startY * width / 2),
-                        xCenter + (width / 2),
-                        yCenter + ((startY + 1) * width / 2));
+                    RectF mouthRect = new RectF(
+                        xCenter - (radius / 2),
+                        yCenter + (startY * radius / 2),
+                        xCenter + (radius / 2),
+                        yCenter + ((startY + 1) * radius / 2));
 
                     var startAngle = _segmentRT.StartAngle;
                     var sweepAngle = _segmentRT.SweepAngle;
 
-                    _bufferedCanvas.DrawArc(Rect0, startAngle, sweepAngle, false, _paint);
+                    _bufferedCanvas.DrawArc(mouthRect, startAngle, sweepAngle, false, _paint);
                 }
                 else
                 {
                     _bufferedCanvas.DrawLine(
-                        xCenter - (width / 3),
-                        yCenter + (width / 3),
-                        xCenter + (width / 3),
-                        yCenter + (width / 3),
+                        xCenter - (radius / 3),
+                        yCenter + (radius / 3),
+                        xCenter + (radius / 3),
+                        yCenter + (radius / 3),
                         _paint);
                 }
                 base.OnDraw(_bufferedCanvas);

@@ -17,7 +17,7 @@ namespace DrareBex.DrabeVexData
     /// </summary>
     public class DrabeVexLog
     {
-        private const string _FINE_NAME = "log.txt";
+        private const string _FILE_NAME = "log.txt";
         private string _fileName;
 
         public DrabeVexLog()
@@ -26,7 +26,7 @@ namespace DrareBex.DrabeVexData
             {
                 // ApplicationData resolves to a folder inside the app's own storage, so no storage
                 // permission is needed.
-                _fileName = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), _FINE_NAME);
+                _fileName = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData), _FILE_NAME);
             }
             catch (Exception ex)
             {

@@ -80,15 +80,15 @@ namespace DrareBex.DrabeVexNetwork
 
                         string strKeyRouterIpAddress = "\t";
 
-                        string strKeyHostRouteTerminator = "from ";
+                        string strKeyFromHost = "from ";
 
-                        string strKeyHostRouteTerminator2 = ":";
+                        string strKeyFromHostTerminator = ":";
 
-                        if (line.ToLower().Contains(strKeyHostRouteTerminator))
+                        if (line.ToLower().Contains(strKeyFromHost))
                         {
-                            int indexTerminator = line.ToLower().IndexOf(strKeyHostRouteTerminator) + strKeyHostRouteTerminator.Length;
-                            int indexTerminator2 = line.IndexOfAny((strKeyHostRouteTerminator2 + " ").ToCharArray(), indexTerminator);
-                            drabevexPingReply.FromHost = line.Substring(indexTerminator, indexTerminator2 - indexTerminator);
+                            int indexFromHost = line.ToLower().IndexOf(strKeyFromHost) + strKeyFromHost.Length;
+                            int indexFromHostEnd = line.IndexOfAny((strKeyFromHostTerminator + " ").ToCharArray(), indexFromHost);
+                            drabevexPingReply.FromHost = line.Substring(indexFromHost, indexFromHostEnd - indexFromHost);
                         }
 
                         // Record route output lists each hop on its own line after a tab; the text

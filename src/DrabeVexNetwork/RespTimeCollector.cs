@@ -67,10 +67,10 @@ namespace DrareBex.DrabeVexNetwork
 		private int _webPingTimeout = _PING_TIMEOUT;
 
         /// <summary>
-        /// Workers append to list 1; ReadCollect moves everything into list 2 and hands that out.
+        /// Workers append to _collectedReplies; ReadCollect moves them all into _readReplies.
         /// </summary>
-        private List<DrabeVexPingReply> List_PingReply_1 = new List<DrabeVexPingReply>();
-        private List<DrabeVexPingReply> List_PingReply_2 = new List<DrabeVexPingReply>();
+        private List<DrabeVexPingReply> _collectedReplies = new List<DrabeVexPingReply>();
+        private List<DrabeVexPingReply> _readReplies = new List<DrabeVexPingReply>();
         
         /// <summary>
         /// A leg left out here stays out for the life of the object; the LINK leg also needs
@@ -479,7 +479,7 @@ namespace DrareBex.DrabeVexNetwork
             try
             {
                 _collectMutex.WaitOne();
-                List_PingReply_1.Add(reply);
+                _collectedReplies.Add(reply);
                 // If Add throws, the mutex is not released.
                 _collectMutex.ReleaseMutex();
             }
@@ -497,7 +497,7 @@ namespace DrareBex.DrabeVexNetwork
 
 
         /// <summary>
-        /// Returns the shared list 2, which the next call clears and refills, so callers must
+        /// Returns the shared _readReplies, which the next call clears and refills, so callers must
         /// finish with it before calling again.
         /// </summary>
         public List<DrabeVexPingReply> ReadCollect()
@@ -505,16 +505,16 @@ namespace DrareBex.DrabeVexNetwork
             try
             {
                 _collectMutex.WaitOne();
-                List_PingReply_2.Clear();
-                foreach (DrabeVexPingReply coPingReply in List_PingReply_1)
-                    List_PingReply_2.Add(coPingReply);
-                List_PingReply_1.Clear();
+                _readReplies.Clear();
+                foreach (DrabeVexPingReply coPingReply in _collectedReplies)
+                    _readReplies.Add(coPingReply);
+                _collectedReplies.Clear();
 
-                if (List_PingReply_2.Count > 0)
-                    List_PingReply_2.Last().IsLast = true;
+                if (_readReplies.Count > 0)
+                    _readReplies.Last().IsLast = true;
                 _collectMutex.ReleaseMutex();
 
-                return List_PingReply_2;
+                return _readReplies;
 
             }
             catch (System.Exception e)
@@ -559,8 +559,8 @@ namespace DrareBex.DrabeVexNetwork
 
 				_collectMutex.WaitOne();
 
-				List_PingReply_2.Clear();
-				List_PingReply_1.Clear();
+				_readReplies.Clear();
+				_collectedReplies.Clear();
 
 				// The manager goes first, because each aborted worker disposes the handles it sets.
 				if (_thread_Manager != null)

@@ -8,12 +8,12 @@ namespace DrareBex.DrabeVexUserInterface
 {
     /// <summary>
     /// Builds the screen skeleton inside fl. The upper 3/4 of the screen height holds a scrolling
-    /// area that contains ll2. The lower 1/4 is llAd, placed below a 10 px top margin.
+    /// area that contains llContent. The lower 1/4 is llAd, placed below a 10 px top margin.
     /// </summary>
     public class DrabeVexCommonViews
     {
         const int _V_MARGIN = 10;
-        public DrabeVexCommonViews(Context context, FrameLayout fl, LinearLayout ll2, LinearLayout llAd)
+        public DrabeVexCommonViews(Context context, FrameLayout fl, LinearLayout llContent, LinearLayout llAd)
         {
             try
             {
@@ -26,37 +26,37 @@ namespace DrareBex.DrabeVexUserInterface
                 // px for llAd. Together with the margin, the total is 10 px more than the screen
                 // height.
                 var px0 = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels * 3 / 4;
-                var llp0 = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
+                var scrollParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
                 {
                     Height = px0
                 };
 
-                LinearLayout llA = new LinearLayout(Android.App.Application.Context)
+                LinearLayout llScroll = new LinearLayout(Android.App.Application.Context)
                 {
                     Orientation = Orientation.Vertical,
-                    LayoutParameters = llp0
+                    LayoutParameters = scrollParams
                 };
-                llA.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
-                ll.AddView(llA);
+                llScroll.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
+                ll.AddView(llScroll);
                 var sv = new ScrollView(Android.App.Application.Context);
-                llA.AddView(sv);
+                llScroll.AddView(sv);
 
-                ll2.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
-                ll2.Orientation = Orientation.Vertical;
+                llContent.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
+                llContent.Orientation = Orientation.Vertical;
                 // A ScrollView may hold only one direct child, so any further content must be
-                // added to ll2 and not to sv.
-                sv.AddView(ll2);
+                // added to llContent and not to sv.
+                sv.AddView(llContent);
 
                 llAd.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
                 llAd.Orientation = Orientation.Vertical;
                 var px1 = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels / 4;
-                var llp1 = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
+                var adParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
                 {
                     TopMargin = _V_MARGIN,
                     Height = px1
                 };
 
-                llAd.LayoutParameters = llp1;
+                llAd.LayoutParameters = adParams;
                 ll.AddView(llAd);
 
             }

@@ -20,13 +20,13 @@ namespace DrareBex.DrabeVexUserInterface
             try
             {
                 int px = 3;
-                View v0 = new View(Android.App.Application.Context);
-                v0.SetBackgroundColor(DrabeVexColors.BlueText);
+                View line = new View(Android.App.Application.Context);
+                line.SetBackgroundColor(DrabeVexColors.BlueText);
                 // The line is 3 raw pixels thick, not density-scaled. It gets 10 px of space above
                 // and below.
-                v0.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, px);
-                (v0.LayoutParameters as LinearLayout.LayoutParams).SetMargins(0, _V_MARGIN, 0, _V_MARGIN);
-                ll.AddView(v0);
+                line.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, px);
+                (line.LayoutParameters as LinearLayout.LayoutParams).SetMargins(0, _V_MARGIN, 0, _V_MARGIN);
+                ll.AddView(line);
             }
             catch (Exception e)
             {
