@@ -92,7 +92,7 @@ namespace DrareBex
 
 				// _llContent and _llAd are handed over before being filled. The Display* calls and
 				// StartAdMob add their rows into them afterwards, in screen order.
-				DrabeVexCommonViews commonViews = new DrabeVexCommonViews(this, layoutRoot, _llContent, _llAd);
+				new DrabeVexCommonViews(this, layoutRoot, _llContent, _llAd);
 
 				DisplayTitle();
 
@@ -298,7 +298,7 @@ namespace DrareBex
 				};
 
 				iconLayouts.SetBackgroundColor(DrabeVexColors.BlueCurve);
-				((iconLayouts.LayoutParameters) as LinearLayout.LayoutParams).SetMargins(0, _V_MARGIN, 0, _V_MARGIN);
+				(iconLayouts.LayoutParameters as LinearLayout.LayoutParams).SetMargins(0, _V_MARGIN, 0, _V_MARGIN);
 
 				string[] iconTexts = new string[_NBR_ICON] {
 					DrabeVexLang.IconDevice[_lang],
@@ -881,12 +881,12 @@ namespace DrareBex
 						icoColor = DrabeVexColors.GreenCurve;
 					}
 
-					(((LinearLayout)_arrIcons[2 * segment + 1]).GetChildAt(1) as ImageView).SetColorFilter(icoColor);
+					(_arrIcons[2 * segment + 1].GetChildAt(1) as ImageView).SetColorFilter(icoColor);
 
 					// On mobile the first arrow stays green even though segment 0 is forced off.
 					if (_status.IsMobileConnected())
 					{
-						(((LinearLayout)_arrIcons[1]).GetChildAt(1) as ImageView).SetColorFilter(DrabeVexColors.GreenCurve);
+						(_arrIcons[1].GetChildAt(1) as ImageView).SetColorFilter(DrabeVexColors.GreenCurve);
 					}
 
 					_rttLevelViews[segment].Draw(_rttLevelCanvas[segment]);
@@ -1069,13 +1069,13 @@ namespace DrareBex
 					// first (child 0), matching the order set in DisplayIcons.
 					if (_status.IsWiFiConnected())
 					{
-						(((LinearLayout)_arrIcons[1]).GetChildAt(2) as TextView).Text = DrabeVexLang.IconPrivNet[_lang];
-						(((LinearLayout)_arrIcons[2]).GetChildAt(0) as TextView).Text = DrabeVexLang.IconRouter[_lang];
+						(_arrIcons[1].GetChildAt(2) as TextView).Text = DrabeVexLang.IconPrivNet[_lang];
+						(_arrIcons[2].GetChildAt(0) as TextView).Text = DrabeVexLang.IconRouter[_lang];
 					}
 					else if (_status.IsMobileConnected())
 					{
-						(((LinearLayout)_arrIcons[1]).GetChildAt(2) as TextView).Text = DrabeVexLang.IconMobile[_lang];
-						(((LinearLayout)_arrIcons[2]).GetChildAt(0) as TextView).Text = DrabeVexLang.IconStation[_lang];
+						(_arrIcons[1].GetChildAt(2) as TextView).Text = DrabeVexLang.IconMobile[_lang];
+						(_arrIcons[2].GetChildAt(0) as TextView).Text = DrabeVexLang.IconStation[_lang];
 
 						// On mobile there is no local link, so segment 0 is forced to the off
 						// state.
@@ -1083,8 +1083,8 @@ namespace DrareBex
 					}
 					else
 					{
-						(((LinearLayout)_arrIcons[1]).GetChildAt(2) as TextView).Text = DrabeVexLang.IconPrivNet[_lang];
-						(((LinearLayout)_arrIcons[2]).GetChildAt(0) as TextView).Text = DrabeVexLang.IconRouter[_lang];
+						(_arrIcons[1].GetChildAt(2) as TextView).Text = DrabeVexLang.IconPrivNet[_lang];
+						(_arrIcons[2].GetChildAt(0) as TextView).Text = DrabeVexLang.IconRouter[_lang];
 
 						for (int i = 0; i < 3; i++)
 						{

@@ -93,7 +93,6 @@ namespace DrareBex
                         _paint.Color = Color.White;
                     }
 
-                    RectF Rect0 = new RectF(left, top, right, bottom);
                     _bufferedCanvas.DrawRect(left, top, right, bottom, _paint);
                 }
             }

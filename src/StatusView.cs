@@ -87,16 +87,13 @@ namespace DrareBex
                 float radius = LayoutParameters.Width / 4;
                 _bufferedCanvas.DrawCircle(xCenter, yCenter, radius, _paint);
                 _paint.Color = Color.Black;
-                int x = 3;
-                int y = 8;
                 // The eyes sit radius/3 from the centre in each direction and have radius
                 // radius/8. For a radius of 100 that puts them about 33 px off centre with a
                 // radius of 12.5.
-                _bufferedCanvas.DrawCircle(xCenter - (radius / x), yCenter - (radius / x), radius / y, _paint);
-                _bufferedCanvas.DrawCircle(xCenter + (radius / x), yCenter - (radius / x), radius / y, _paint);
+                _bufferedCanvas.DrawCircle(xCenter - (radius / 3), yCenter - (radius / 3), radius / 8, _paint);
+                _bufferedCanvas.DrawCircle(xCenter + (radius / 3), yCenter - (radius / 3), radius / 8, _paint);
 
-                float startY;
-                startY = _segmentRT.StartY;
+                float startY = _segmentRT.StartY;
                 _paint.SetStyle(Paint.Style.Stroke);
                 _paint.StrokeWidth = 4;
                 // A StartY of -1 marks the idle or medium state, which is drawn as a flat line
@@ -112,10 +109,7 @@ namespace DrareBex
                         xCenter + (radius / 2),
                         yCenter + ((startY + 1) * radius / 2));
 
-                    var startAngle = _segmentRT.StartAngle;
-                    var sweepAngle = _segmentRT.SweepAngle;
-
-                    _bufferedCanvas.DrawArc(mouthRect, startAngle, sweepAngle, false, _paint);
+                    _bufferedCanvas.DrawArc(mouthRect, _segmentRT.StartAngle, _segmentRT.SweepAngle, false, _paint);
                 }
                 else
                 {

@@ -59,7 +59,6 @@ namespace Android.Graphics
     {
         public int Left, Top, Right, Bottom;
         public int Width() { return Right - Left; }
-        public int Height() { return Bottom - Top; }
     }
 
     public class RectF

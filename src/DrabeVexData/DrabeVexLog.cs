@@ -72,7 +72,7 @@ namespace DrareBex.DrabeVexData
 
                 // Each entry starts with a date line ("dd/MM/yyyy") and a time line ("HH:mm:ss")
                 // in French labels, then a blank line, then the text.
-                System.IO.File.WriteAllText(_fileName, text = info + text, System.Text.Encoding.Default);
+                System.IO.File.WriteAllText(_fileName, info + text, System.Text.Encoding.Default);
             }
         }
     }

@@ -69,11 +69,11 @@ namespace DrareBex.DrabeVexNetwork
 
 				// Type 8 is an echo request; identifier 1 and sequence 0 stay the same on every
 				// ping.
-				DrabeVexIcmpMessage drabevexIcmpMessage = new DrabeVexIcmpMessage((byte)8, 0, 1, 0, _buffer);
+				DrabeVexIcmpMessage drabevexIcmpMessage = new DrabeVexIcmpMessage(8, 0, 1, 0, _buffer);
 				byte[] reqBytes = drabevexIcmpMessage.GetBytes();
 				_icmpSocket.SendBufferSize = reqBytes.Length;
 
-				EndPoint tempRemoteEP = (EndPoint)_icmpEndPoint;
+				EndPoint tempRemoteEP = _icmpEndPoint;
 				// FromHost is the target endpoint, not the address the reply came from, so it
 				// includes the ":0" port.
 				drabevexPingReply.FromHost = _icmpEndPoint.ToString();
@@ -107,10 +107,8 @@ namespace DrareBex.DrabeVexNetwork
 				}
 				return drabevexPingReply;
             }
-			catch (SocketException se)
+			catch (SocketException)
 			{
-				int error = se.ErrorCode;
-				string str1 = error.ToString();
 				drabevexPingReply.Rtt = -1;
 				return drabevexPingReply;
 			}

@@ -269,7 +269,7 @@ namespace DrareBex.DrabeVexNetwork
                 {
                     sum = sum + list[i];
                 }
-                sum = (double)sum / list.Count;
+                sum = sum / list.Count;
 
                 return sum;
             }

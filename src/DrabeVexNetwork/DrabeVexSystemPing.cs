@@ -55,7 +55,7 @@ namespace DrareBex.DrabeVexNetwork
                      ipProcess = run.Exec(cmd.ToArray());
                     // Waits for ping to finish before reading; this is fine because one packet
                     // produces little output.
-                    int result = ipProcess.WaitFor();
+                    ipProcess.WaitFor();
                 }
                 catch (System.IO.IOException)
                 { return drabevexPingReply; }

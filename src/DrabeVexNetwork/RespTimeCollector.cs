@@ -361,9 +361,7 @@ namespace DrareBex.DrabeVexNetwork
             {
                 if (_status.IsWiFiConnected() == true) {
 
-					DrabeVexPingReply drabevexReply_Lan = new DrabeVexPingReply(0);
-
-					drabevexReply_Lan = _icmpLan.SendPing (0, _lanPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Lan = _icmpLan.SendPing (0, _lanPingTimeout, 0xFF);
 
 					if (drabevexReply_Lan.Rtt != -1) {
 						// dernier ping correct
@@ -401,8 +399,7 @@ namespace DrareBex.DrabeVexNetwork
                 if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
                 {
                    
-					DrabeVexPingReply drabevexReply_Link = new DrabeVexPingReply(1);
-					drabevexReply_Link = _icmpLink.SendPing (1, _linkPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Link = _icmpLink.SendPing (1, _linkPingTimeout, 0xFF);
 					if (drabevexReply_Link.Rtt != -1)
 					{
 						// dernier ping correct
@@ -441,8 +438,7 @@ namespace DrareBex.DrabeVexNetwork
                 if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
                 {
                     
-					DrabeVexPingReply drabevexReply_Web = new DrabeVexPingReply(2);
-					drabevexReply_Web = _icmpWeb.SendPing (2, _webPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Web = _icmpWeb.SendPing (2, _webPingTimeout, 0xFF);
 					if (drabevexReply_Web.Rtt != -1)
 					{
 						// dernier ping correct

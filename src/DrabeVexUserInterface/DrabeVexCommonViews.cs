@@ -25,10 +25,9 @@ namespace DrareBex.DrabeVexUserInterface
                 // For example, a screen height of 1920 gives 1440 px for the scroll area and 480
                 // px for llAd. Together with the margin, the total is 10 px more than the screen
                 // height.
-                var px0 = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels * 3 / 4;
                 var scrollParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
                 {
-                    Height = px0
+                    Height = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels * 3 / 4
                 };
 
                 LinearLayout llScroll = new LinearLayout(Android.App.Application.Context)
@@ -49,11 +48,10 @@ namespace DrareBex.DrabeVexUserInterface
 
                 llAd.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
                 llAd.Orientation = Orientation.Vertical;
-                var px1 = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels / 4;
                 var adParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
                 {
                     TopMargin = _V_MARGIN,
-                    Height = px1
+                    Height = Android.App.Application.Context.Resources.DisplayMetrics.HeightPixels / 4
                 };
 
                 llAd.LayoutParameters = adParams;

@@ -19,12 +19,11 @@ namespace DrareBex.DrabeVexUserInterface
         {
             try
             {
-                int px = 3;
                 View line = new View(Android.App.Application.Context);
                 line.SetBackgroundColor(DrabeVexColors.BlueText);
                 // The line is 3 raw pixels thick, not density-scaled. It gets 10 px of space above
                 // and below.
-                line.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, px);
+                line.LayoutParameters = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, 3);
                 (line.LayoutParameters as LinearLayout.LayoutParams).SetMargins(0, _V_MARGIN, 0, _V_MARGIN);
                 ll.AddView(line);
             }

@@ -19,8 +19,7 @@ namespace DrareBex.DrabeVexUserInterface
             try
             {
                 var density = Application.Context.Resources.DisplayMetrics.ScaledDensity;
-                var subSample = base_line * density;
-                return subSample;
+                return base_line * density;
             }
             catch (Exception e)
             {
@@ -35,8 +34,7 @@ namespace DrareBex.DrabeVexUserInterface
             try
             {
                 var density = Application.Context.Resources.DisplayMetrics.ScaledDensity;
-                var textSize = _BASE_TEXT * density;
-                return textSize;
+                return _BASE_TEXT * density;
             }
             catch (Exception e)
             {

@@ -57,12 +57,8 @@ namespace DrareBex.DrabeVexUserInterface
             try
             {
                 Rect bounds = new Rect();
-                var paint = Paint;
-                paint.GetTextBounds(text, 0, text.Length, bounds);
-                var height = bounds.Height();
-                var width = bounds.Width();
-
-                return width;
+                Paint.GetTextBounds(text, 0, text.Length, bounds);
+                return bounds.Width();
             }
             catch (Exception e)
             {
