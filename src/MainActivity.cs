@@ -37,27 +37,27 @@ namespace DrareBex
 		const int _TITLE_FONTSIZE = 24;
 		const int _TEXT_FONTSIZE = 18;
 
-		private TextView[] _tvLabels = new TextView[3];
-		private TextView[] _tvValues = new TextView[3];
-		private TextView[] _tvAverages = new TextView[3];
-		private string[] _segmentsTitles = new string[3];
+		private TextView[] _tvLabels = new TextView[DrabeVexStatus.NBR_SEGMENTS];
+		private TextView[] _tvValues = new TextView[DrabeVexStatus.NBR_SEGMENTS];
+		private TextView[] _tvAverages = new TextView[DrabeVexStatus.NBR_SEGMENTS];
+		private string[] _segmentsTitles = new string[DrabeVexStatus.NBR_SEGMENTS];
 
-		private StatusView[] _statusViews = new StatusView[3];
-		private Canvas[] _statusCanvas = new Canvas[3];
+		private StatusView[] _statusViews = new StatusView[DrabeVexStatus.NBR_SEGMENTS];
+		private Canvas[] _statusCanvas = new Canvas[DrabeVexStatus.NBR_SEGMENTS];
 
 		LinearLayout _llContent;
 		LinearLayout _llAd;
 
-		private RttLevelView[] _rttLevelViews = new RttLevelView[3];
-		private Canvas[] _rttLevelCanvas = new Canvas[3];
+		private RttLevelView[] _rttLevelViews = new RttLevelView[DrabeVexStatus.NBR_SEGMENTS];
+		private Canvas[] _rttLevelCanvas = new Canvas[DrabeVexStatus.NBR_SEGMENTS];
 
 		private LinearLayout[] _arrIcons;
 		private int _lang;
 		const int _REFRESH_PERIOD = 1000;
 		const int _STANDARD_PING_TIMEOUT = 1000;
 		private List<DrabeVexPingReply> _listReply = new List<DrabeVexPingReply>();
-		private List<DrabeVexPingReply>[] _arrSegmentReply = new List<DrabeVexPingReply>[3];
-		private DrabeVexSegmentRealTime[] _arrSegmentsRT = new DrabeVexSegmentRealTime[3];
+		private List<DrabeVexPingReply>[] _arrSegmentReply = new List<DrabeVexPingReply>[DrabeVexStatus.NBR_SEGMENTS];
+		private DrabeVexSegmentRealTime[] _arrSegmentsRT = new DrabeVexSegmentRealTime[DrabeVexStatus.NBR_SEGMENTS];
 
 		RespTimeCollector _respTimeCollector;
 		DrabeVexStatus _status;
@@ -118,7 +118,7 @@ namespace DrareBex
 				_timer = new System.Threading.Timer(new System.Threading.TimerCallback(CollectProcTimer), null, interval, period);
 
 				// Init reply lists
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					_arrSegmentReply[i] = new List<DrabeVexPingReply>();
 				}
@@ -421,14 +421,14 @@ namespace DrareBex
 				LinearLayout.LayoutParams viewParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
 				{
 					Height = Resources.DisplayMetrics.HeightPixels / _STATUS_HEIGHT_RATIO,
-					Width = Resources.DisplayMetrics.WidthPixels / 3,
+					Width = Resources.DisplayMetrics.WidthPixels / DrabeVexStatus.NBR_SEGMENTS,
 					Gravity = GravityFlags.Center,
 					Weight = 1
 				};
 
 				_status.DisplayStatusViews = true;
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					// DisplayLevels reuses these segment objects, so DisplayViews must run before
 					// it.
@@ -465,7 +465,7 @@ namespace DrareBex
 				_segmentsTitles[1] = DrabeVexLang.Link[_lang];
 				_segmentsTitles[2] = DrabeVexLang.Web[_lang];
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					_tvLabels[i] = new TextView(this)
 					{
@@ -503,7 +503,7 @@ namespace DrareBex
 
 				tvLayouts.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					_tvValues[i] = new TextView(this)
 					{
@@ -542,7 +542,7 @@ namespace DrareBex
 
 				tvLayouts.SetBackgroundColor(DrabeVexColors.WhiteBackLayout);
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					_tvAverages[i] = new TextView(this)
 					{
@@ -583,12 +583,12 @@ namespace DrareBex
 				LinearLayout.LayoutParams levelParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent)
 				{
 					Height = Resources.DisplayMetrics.HeightPixels / _LEVELS_HEIGHT_RATIO,
-					Width = Resources.DisplayMetrics.WidthPixels / 3,
+					Width = Resources.DisplayMetrics.WidthPixels / DrabeVexStatus.NBR_SEGMENTS,
 					Gravity = GravityFlags.Center,
 					Weight = 1
 				};
 
-				for (int i = 0; i < 3; i++)
+				for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 				{
 					_rttLevelViews[i] = new RttLevelView(Android.App.Application.Context, _status, i, _arrSegmentsRT[i])
 					{
@@ -651,7 +651,7 @@ namespace DrareBex
 					// read the previous replies stay and are averaged again on the next tick.
 					if (_listReply.Count > 0)
 					{
-						for (int i = 0; i < 3; i++)
+						for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 						{
 							_arrSegmentReply[i].Clear();
 						}
@@ -1086,7 +1086,7 @@ namespace DrareBex
 						(_arrIcons[1].GetChildAt(2) as TextView).Text = DrabeVexLang.IconPrivNet[_lang];
 						(_arrIcons[2].GetChildAt(0) as TextView).Text = DrabeVexLang.IconRouter[_lang];
 
-						for (int i = 0; i < 3; i++)
+						for (int i = 0; i < DrabeVexStatus.NBR_SEGMENTS; i++)
 						{
 							_arrSegmentsRT[i].Update(true, 0);
 						}

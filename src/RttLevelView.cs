@@ -71,15 +71,15 @@ namespace DrareBex
                 _bufferedCanvas.DrawColor(Color.White, PorterDuff.Mode.Clear);
                 _paint.SetStyle(Paint.Style.Fill);
                 _startX = LayoutParameters.Width / 4f;
-                _height = LayoutParameters.Height / 40f;
+                _height = LayoutParameters.Height / (float)DrabeVexStatus.NBR_LEVELS;
                 _width = LayoutParameters.Width / 2f;
-                for (int i = 0; i < 40; i++)
+                for (int i = 0; i < DrabeVexStatus.NBR_LEVELS; i++)
                 {
                     var left = _startX;
                     // Cell i is placed at (39 - i) * _height, so i = 0 sits at the bottom. For
                     // example, a height of 400 gives cells 10 px high, with i = 0 spanning y = 390
                     // to 401. The extra 1 px avoids gaps between cells.
-                    var top = (39 - i) * _height;
+                    var top = (DrabeVexStatus.NBR_LEVELS - 1 - i) * _height;
                     var right = _startX + _width;
                     var bottom = top + _height + 1;
                     // Level is a double, so a fractional level fills up to the next whole cell.

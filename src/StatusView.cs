@@ -47,7 +47,7 @@ namespace DrareBex
             {
                 // When status views are hidden, or segment 0 has no Wi-Fi, the segment is reset to
                 // idle before drawing. That shows a grey face with a straight mouth.
-                if (!_status.DisplayStatusViews || (_segment == 0 && !_status.IsWiFiConnected()))
+                if (!_status.DisplayStatusViews || (_segment == DrabeVexStatus.WIFI && !_status.IsWiFiConnected()))
                 {
                     _segmentRT.Update(true, 0);
                 }

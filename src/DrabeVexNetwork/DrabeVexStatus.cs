@@ -206,7 +206,7 @@ namespace DrareBex.DrabeVexNetwork
                  // l'adresse IP du gateway
                 for (byte ttl = _TTL_MIN; ttl <= _TTL_MAX && gatewayIpAddress == ""; ttl++)
                     {
-                        DrabeVexPingReply drabevexPingReply = new DrabeVexSystemPing().Ping(1,GOOGLE_DNS_1, ttl, false);
+                        DrabeVexPingReply drabevexPingReply = new DrabeVexSystemPing().Ping(LINK,GOOGLE_DNS_1, ttl, false);
                         string localGateway = new IPAddress(WifiManager.DhcpInfo.Gateway & INT64_FLAG_MASK).ToString();
 
                         // A hop that gives no answer leaves FromHost as "", which matches the stop
@@ -241,7 +241,7 @@ namespace DrareBex.DrabeVexNetwork
                 string wanIpAddress = "";
                 // Record route with TTL 255 to the gateway; the second recorded hop is taken as
                 // the WAN address.
-                DrabeVexPingReply drabevexPingReply = new DrabeVexSystemPing().Ping(2, gateway_ip_address, byte.MaxValue, true);
+                DrabeVexPingReply drabevexPingReply = new DrabeVexSystemPing().Ping(WEB, gateway_ip_address, byte.MaxValue, true);
                 if (drabevexPingReply.Route.Count > 1)
                     wanIpAddress = drabevexPingReply.Route[1];
                 return wanIpAddress;

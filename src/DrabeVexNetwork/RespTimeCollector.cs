@@ -89,7 +89,7 @@ namespace DrareBex.DrabeVexNetwork
                     _syncManager_Lan = new EventWaitHandle(false, EventResetMode.AutoReset, _SYNCHRO_MANAGER_LAN);
                     // Masking to 32 unsigned bits keeps a negative DHCP int from becoming an
                     // invalid address.
-                    _ipAddressLan = new IPAddress(_status.WifiManager.DhcpInfo.Gateway & 0xFFFFFFFF); // masque sur 32 bits non signes
+                    _ipAddressLan = new IPAddress(_status.WifiManager.DhcpInfo.Gateway & DrabeVexStatus.INT64_FLAG_MASK); // masque sur 32 bits non signes
                     _icmpLan = new DrabeVexIcmp(_ipAddressLan);
                     _thread_Lan = new System.Threading.Thread(new ThreadStart(ThreadProc_Lan));
                     _thread_Lan.Priority = System.Threading.ThreadPriority.Highest;
@@ -361,7 +361,7 @@ namespace DrareBex.DrabeVexNetwork
             {
                 if (_status.IsWiFiConnected() == true) {
 
-					DrabeVexPingReply drabevexReply_Lan = _icmpLan.SendPing (0, _lanPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Lan = _icmpLan.SendPing (DrabeVexStatus.WIFI, _lanPingTimeout, 0xFF);
 
 					if (drabevexReply_Lan.Rtt != -1) {
 						// dernier ping correct
@@ -399,7 +399,7 @@ namespace DrareBex.DrabeVexNetwork
                 if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
                 {
                    
-					DrabeVexPingReply drabevexReply_Link = _icmpLink.SendPing (1, _linkPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Link = _icmpLink.SendPing (DrabeVexStatus.LINK, _linkPingTimeout, 0xFF);
 					if (drabevexReply_Link.Rtt != -1)
 					{
 						// dernier ping correct
@@ -438,7 +438,7 @@ namespace DrareBex.DrabeVexNetwork
                 if (_status.IsWiFiConnected() == true || _status.IsMobileConnected() == true)
                 {
                     
-					DrabeVexPingReply drabevexReply_Web = _icmpWeb.SendPing (2, _webPingTimeout, 0xFF);
+					DrabeVexPingReply drabevexReply_Web = _icmpWeb.SendPing (DrabeVexStatus.WEB, _webPingTimeout, 0xFF);
 					if (drabevexReply_Web.Rtt != -1)
 					{
 						// dernier ping correct

@@ -1,5 +1,6 @@
 using Android.Graphics;
 using DrareBex.DrabeVexData;
+using DrareBex.DrabeVexNetwork;
 using System;
 using System.Collections.Generic;
 
@@ -36,7 +37,7 @@ namespace DrareBex.DrabeVexUserInterface
                 {
                     ListAverage.Clear();
                     // The idle state fills all 40 bar cells in grey.
-                    Level = 40;
+                    Level = DrabeVexStatus.NBR_LEVELS;
                     StrStatus = "";
                     CurrentBackgrndColor = DrabeVexColors.Gray;
                     CurrentForegrndColor = DrabeVexColors.BlueText;
@@ -66,10 +67,10 @@ namespace DrareBex.DrabeVexUserInterface
                         // Level is 40 - 10·log10(1 + avg). For example, avg 9 gives 30 cells, avg
                         // 99 gives 20, and avg 999 gives 10. Past about 10^4 the level goes to
                         // zero or below, and a negative avg above -1 raises it past 40.
-                        Level = 40 + 10 * Math.Log10(1 / (1 + avg));
+                        Level = DrabeVexStatus.NBR_LEVELS + 10 * Math.Log10(1 / (1 + avg));
                         // The thresholds are inclusive: 30 is very fast, 100 is fast, 200 is
                         // medium, and 800 is slow.
-                        if (avg <= 30)
+                        if (avg <= DrabeVexStatus.RTT_LEVEL_VERY_FAST)
                         {
                             StrStatus = DrabeVexLang.VeryFast[_lang];
                             CurrentBackgrndColor = DrabeVexColors.GreenRtt;
@@ -79,7 +80,7 @@ namespace DrareBex.DrabeVexUserInterface
                             StartAngle = 0;
                             SweepAngle = 180;
                         }
-                        else if (avg <= 100)
+                        else if (avg <= DrabeVexStatus.RTT_LEVEL_FAST)
                         {
                             StrStatus = DrabeVexLang.Fast[_lang];
                             CurrentBackgrndColor = DrabeVexColors.GreenRtt;
@@ -89,7 +90,7 @@ namespace DrareBex.DrabeVexUserInterface
                             StartAngle = 45;
                             SweepAngle = 90;
                         }
-                        else if (avg <= 200)
+                        else if (avg <= DrabeVexStatus.RTT_LEVEL_MEDIUM)
                         {
                             StrStatus = DrabeVexLang.Medium[_lang];
                             CurrentBackgrndColor = DrabeVexColors.YellowRtt;
@@ -99,7 +100,7 @@ namespace DrareBex.DrabeVexUserInterface
                             StartAngle = 0;
                             SweepAngle = 0;
                         }
-                        else if (avg <= 800)
+                        else if (avg <= DrabeVexStatus.RTT_LEVEL_SLOW)
                         {
                             StrStatus = DrabeVexLang.Slow[_lang];
                             CurrentBackgrndColor = DrabeVexColors.OrangeRtt;
